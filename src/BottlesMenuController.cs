@@ -98,7 +98,14 @@ public class BottlesMenuController : MonoBehaviour
     public Rect bannerRect;
     public GUIStyle customGUIStyle;
 
-    private static Dictionary<string, int> bottlesQuantities;
+    private static Dictionary<string, int> bottlesQuantities = new Dictionary<string, int>
+    {
+        { UpgradeEverythingInAppPurchaseId, UpgradeEverythingBottlesQuantity },
+        { UpgradeEverythingInAppPurchaseId1, UpgradeEverythingBottlesQuantity1 },
+        { UpgradeEverythingInAppPurchaseId2, UpgradeEverythingBottlesQuantity2 },
+        { UpgradeEverythingInAppPurchaseId3, UpgradeEverythingBottlesQuantity3 },
+        { UpgradeEverythingInAppPurchaseId4, UpgradeEverythingBottlesQuantity4 }
+    };
 
     /// <summary>
     /// Holds the layout for one store row, extending the shared list-button info; every rect goes
@@ -501,6 +508,7 @@ public class BottlesMenuController : MonoBehaviour
 
     private void BuyBottles(string prod_id)
     {
+        InAppBilling.Purchase(prod_id, paid => { if (paid) AddBottlesToTotalBottlesCount(bottlesQuantities[prod_id]); });
     }
 
     #region SocialPromotion

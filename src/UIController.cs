@@ -471,6 +471,7 @@ public class UIController : MonoBehaviour {
     {
         var dict = JSON.Parse(result.Text);
         Debug.Log("Reassembled: " + dict.ToString());
+        OnFacebookMessageSent();
     }
 	void TwitterReponse(string str) {
 	}

@@ -1,0 +1,194 @@
+// The example host: starts the game on the engine stand-in, runs typed commands as a player's input and
+// prints what the screen shows after each.
+using System;
+using System.Globalization;
+using System.IO;
+using System.Linq;
+using System.Threading;
+using UnityEngine;
+using Object = UnityEngine.Object;
+
+public class Host
+{
+    private const float FrameTime = 1f / 30;
+    private const int MaxFramesPerCommand = 600;
+
+    private readonly TextWriter output;
+    private readonly bool realTime;
+
+    // realTime paces frames at 30 a second, as the menus' clouds drift by the wall clock
+    public Host(TextWriter output, bool realTime)
+    {
+        this.output = output;
+        this.realTime = realTime;
+    }
+
+    public void Start()
+    {
+        Scenes.Register();
+        Engine.LoadLevel((int)GameController.LevelNumber.Menu);
+        RunFrames(2);
+        PrintScreen();
+    }
+
+    // Runs one command; false once the game has ended.
+    public bool Execute(string line)
+    {
+        string[] words = line.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
+        if (words.Length == 0)
+            return true;
+        string argument = string.Join(" ", words.Skip(1));
+
+        switch (words[0])
+        {
+            case "click":
+                Click(words.Skip(1).ToArray());
+                break;
+            case "swipe":
+                Swipe(argument);
+                break;
+            case "key":
+                KeyCode key;
+                if (!Enum.TryParse(argument, true, out key))
+                    return Fail("no key " + argument);
+                Engine.PressKey(key);
+                RunFrames(2);
+                break;
+            case "wait":
+                float seconds;
+                if (!float.TryParse(argument, NumberStyles.Float, CultureInfo.InvariantCulture, out seconds))
+                    return Fail("wait takes seconds");
+                RunFrames(Math.Max(1, (int)Math.Round(seconds / FrameTime)));
+                break;
+            case "hit":
+                Obstacle.ObstacleType type;
+                if (!Enum.TryParse(argument, true, out type) || !PersonController.Instance)
+                    return Fail("hit takes an obstacle type, during a run");
+                Hit(type);
+                RunFrames(2);
+                break;
+            case "quit":
+                return false;
+            default:
+                return Fail("commands: click TEXT [N] | click X Y | swipe left|right|up|down | key NAME | wait SECONDS | hit TYPE | quit");
+        }
+
+        PrintScreen();
+        return !Engine.QuitRequested;
+    }
+
+    private bool Fail(string message)
+    {
+        output.WriteLine(message);
+        return true;
+    }
+
+    private void Click(string[] words)
+    {
+        float x, y;
+        int n = 1;
+        if (words.Length == 2 && float.TryParse(words[0], NumberStyles.Float, CultureInfo.InvariantCulture, out x)
+            && float.TryParse(words[1], NumberStyles.Float, CultureInfo.InvariantCulture, out y))
+        {
+            Engine.Click(new Vector2(x, y));
+        }
+        else
+        {
+            if (words.Length > 1 && int.TryParse(words[words.Length - 1], out n))
+                words = words.Take(words.Length - 1).ToArray();
+            string text = string.Join(" ", words);
+            GUI.Control control = Engine.Controls.Where(c => string.Equals(c.Text, text, StringComparison.OrdinalIgnoreCase)).Skip(n - 1).FirstOrDefault();
+            if (control == null)
+            {
+                Fail("nothing drawn as \"" + text + "\"");
+                return;
+            }
+            Engine.Click(control.Center);
+        }
+        RunFrames(2);
+    }
+
+    // A one-finger swipe across the screen's centre; touch positions start at the bottom left.
+    private void Swipe(string direction)
+    {
+        Vector2 step;
+        switch (direction)
+        {
+            case "left": step = new Vector2(-80, 0); break;
+            case "right": step = new Vector2(80, 0); break;
+            case "up": step = new Vector2(0, 80); break;
+            case "down": step = new Vector2(0, -80); break;
+            default:
+                Fail("swipe left|right|up|down");
+                return;
+        }
+
+        var position = new Vector2(Screen.width / 2f, Screen.height / 2f);
+        Frame(new Touch { position = position, phase = TouchPhase.Began });
+        for (int i = 0; i < 5; i++)
+        {
+            position += step;
+            Frame(new Touch { position = position, deltaPosition = step, phase = TouchPhase.Moved });
+        }
+        Frame(new Touch { position = position, phase = TouchPhase.Ended });
+        RunFrames(2);
+    }
+
+    private void Frame(params Touch[] touches)
+    {
+        Engine.SetTouches(touches);
+        Engine.Frame(FrameTime);
+        if (realTime)
+            Thread.Sleep((int)(FrameTime * 1000));
+    }
+
+    // As the engine's physics would: a new object of that type on a terrain part, run into by the person.
+    private static void Hit(Obstacle.ObstacleType type)
+    {
+        var terrainPart = new GameObject("TerrainPart");
+        terrainPart.AddComponent<TerrainPart>();
+        terrainPart.transform.position = PersonController.Instance.transform.position;
+        var item = new GameObject(type.ToString());
+        item.transform.parent = terrainPart.transform;
+        item.AddComponent<Obstacle>().Type = type;
+        PersonController.Instance.gameObject.SendMessage("OnTriggerEnter", item.AddComponent<Collider>());
+    }
+
+    // Runs at least that many frames, and on until no level is loading and no motion runs.
+    private void RunFrames(int minimum)
+    {
+        for (int frames = 1; frames <= MaxFramesPerCommand && !Engine.QuitRequested; frames++)
+        {
+            int loads = Engine.LevelLoads;
+            Frame();
+            bool loaded = Engine.LevelLoads != loads;
+            if (loaded)
+            {
+                output.WriteLine("-- last frame before level {0} loaded:", Application.loadedLevel);
+                PrintControls();
+            }
+            if (frames >= minimum && !loaded && !Application.isLoadingLevel && Object.FindObjectOfType<Motion>() == null)
+                break;
+        }
+    }
+
+    private void PrintControls()
+    {
+        foreach (GUI.Control control in Engine.Controls)
+            output.WriteLine(control);
+    }
+
+    private void PrintScreen()
+    {
+        output.WriteLine("-- level {0}:", Application.loadedLevel);
+        PrintControls();
+        foreach (GUIText text in Engine.FindAll<GUIText>().Where(t => t.enabled))
+            output.WriteLine("GUIText {0} \"{1}\" font {2}", text.name, text.text, text.font == null ? "none" : text.font.name);
+        foreach (GUITexture texture in Engine.FindAll<GUITexture>().Where(t => t.enabled))
+            output.WriteLine("GUITexture {0} \"{1}\" at {2} scale {3}", texture.name, texture.texture == null ? "" : texture.texture.name,
+                             texture.transform.localPosition, texture.transform.localScale);
+        foreach (string line in Debug.Lines)
+            output.WriteLine("log: " + line);
+        Debug.Lines.Clear();
+    }
+}
