@@ -108,7 +108,7 @@ public class Host
         RunFrames(2);
     }
 
-    // A one-finger swipe across the screen's centre; touch positions start at the bottom left.
+    // A one-finger swipe through the screen's centre; touch positions start at the bottom left.
     private void Swipe(string direction)
     {
         Vector2 step;
@@ -123,7 +123,7 @@ public class Host
                 return;
         }
 
-        var position = new Vector2(Screen.width / 2f, Screen.height / 2f);
+        var position = new Vector2(Screen.width / 2f, Screen.height / 2f) - 2.5f * step;
         Frame(new Touch { position = position, phase = TouchPhase.Began });
         for (int i = 0; i < 5; i++)
         {
@@ -187,6 +187,8 @@ public class Host
         foreach (GUITexture texture in Engine.FindAll<GUITexture>().Where(t => t.enabled))
             output.WriteLine("GUITexture {0} \"{1}\" at {2} scale {3}", texture.name, texture.texture == null ? "" : texture.texture.name,
                              texture.transform.localPosition, texture.transform.localScale);
+        if (PersonController.Instance)
+            output.WriteLine("View {0} through {1}", PersonController.PersonView, GameController.ActiveCamera.name);
         foreach (string line in Debug.Lines)
             output.WriteLine("log: " + line);
         Debug.Lines.Clear();

@@ -71,18 +71,20 @@ namespace UnityEngine
             behaviour.Invoke("Awake");
         }
 
-        // One frame: late Awakes, pending Starts, Update, coroutines, then OnGUI; a requested level loads at its end.
+        // One frame: Awakes of objects shown since, pending Starts, Update, coroutines, then OnGUI; a requested level loads at its end.
         public static void Frame(float deltaTime)
         {
             Time.deltaTime = deltaTime * Time.timeScale;
             GUI.BeginFrame();
-            foreach (MonoBehaviour behaviour in Behaviours.ToList())
-                Wake(behaviour);
-            foreach (MonoBehaviour behaviour in Running(false))
+            // objects that a Start shows get woken and started in the same frame
+            for (bool starting = true; starting; )
             {
-                if (!behaviour.started)
+                starting = false;
+                foreach (MonoBehaviour behaviour in Behaviours.ToList())
+                    Wake(behaviour);
+                foreach (MonoBehaviour behaviour in Running(false).Where(b => !b.started))
                 {
-                    behaviour.started = true;
+                    starting = behaviour.started = true;
                     behaviour.Invoke("Start");
                 }
             }
