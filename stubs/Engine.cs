@@ -17,7 +17,7 @@ namespace UnityEngine
         internal static readonly List<GameObject> Objects = new List<GameObject>();
         internal static readonly List<MonoBehaviour> Behaviours = new List<MonoBehaviour>();
 
-        public static bool QuitRequested { get; internal set; }
+        public static bool QuitRequested;
         public static int LevelLoads { get; private set; }
 
         public static void RegisterLevel(int index, Action build) { levels[index] = build; }
