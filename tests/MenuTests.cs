@@ -239,6 +239,8 @@ public class MenuTests
         game.GetGems();
         game.Do("swipe up", "swipe up");
         Assert.Equal("Active", game.ValueAfter("The Fat Dragon"));
+        Assert.True(StoreMenuController.IsVehicleBought(PersonController.PlayerVehicle.TheFatDragon));
+        Assert.False(StoreMenuController.IsVehicleBought(PersonController.PlayerVehicle.HoverBoard));
 
         game.Buy("BMX");
         Assert.Equal("Active", game.ValueAfter("BMX"));
@@ -246,6 +248,7 @@ public class MenuTests
         Assert.Equal((int)PersonController.PlayerVehicle.HoverBoard, PlayerPrefs.GetInt("PlayerVehicle"));
         Assert.Equal(300000 - 25000, StatsController.Instance.TotalBottles);
         Assert.True(Social.ReportedProgress.ContainsKey("in.ellavel.gangnamrun.unlockhoverboard"));
+        Assert.True(StoreMenuController.IsVehicleBought(PersonController.PlayerVehicle.HoverBoard));
 
         game.Do("click The Fat Dragon");
         Assert.Equal("Active", game.ValueAfter("The Fat Dragon"));
