@@ -6,7 +6,6 @@ using System.IO;
 using System.Linq;
 using System.Threading;
 using UnityEngine;
-using Object = UnityEngine.Object;
 
 public class Host
 {
@@ -167,7 +166,7 @@ public class Host
                 output.WriteLine("-- last frame before level {0} loaded:", Application.loadedLevel);
                 PrintControls();
             }
-            if (frames >= minimum && !loaded && !Application.isLoadingLevel && Object.FindObjectOfType<Motion>() == null)
+            if (frames >= minimum && !loaded && !Application.isLoadingLevel && !Engine.FindAll<Motion>().Any())
                 break;
         }
     }

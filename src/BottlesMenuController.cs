@@ -508,7 +508,11 @@ public class BottlesMenuController : MonoBehaviour
 
     private void BuyBottles(string prod_id)
     {
-        InAppBilling.Purchase(prod_id, paid => { if (paid) AddBottlesToTotalBottlesCount(bottlesQuantities[prod_id]); });
+        InAppBilling.Purchase(prod_id, paid =>
+        {
+            if (paid)
+                AddBottlesToTotalBottlesCount(bottlesQuantities[prod_id]);
+        });
     }
 
     #region SocialPromotion

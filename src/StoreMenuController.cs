@@ -322,7 +322,11 @@ public class StoreMenuController : MonoBehaviour
     
     private void BuyBottles(string prod_id)
     {
-        InAppBilling.Purchase(prod_id, paid => { if (paid) AddBottlesToTotalBottlesCount(UpgradeEverythingBottlesQuantity); });
+        InAppBilling.Purchase(prod_id, paid =>
+        {
+            if (paid)
+                AddBottlesToTotalBottlesCount(UpgradeEverythingBottlesQuantity);
+        });
     }
 
     private static void AddBottlesToTotalBottlesCount(int addBottleCount)

@@ -39,11 +39,6 @@ namespace UnityEngine
         }
 
         internal virtual void OnDestroy() { destroyed = true; }
-
-        public static T FindObjectOfType<T>() where T : Component
-        {
-            return Engine.Objects.SelectMany(o => o.components).OfType<T>().FirstOrDefault(c => !c.destroyed && c.gameObject.active);
-        }
     }
 
     public sealed class GameObject : Object

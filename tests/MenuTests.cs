@@ -206,6 +206,8 @@ public class MenuTests
         }
 
         Assert.Equal(5, PlayerPrefs.GetInt("GoldenStaffLevel"));
+        Assert.Equal(15000, PlayerPrefs.GetInt("GoldenStaffBottlesCount"));
+        Assert.Equal(15f, PlayerPrefs.GetFloat("GoldenStaffDuration", 0));
         Assert.Equal(1, PlayerPrefs.GetInt("GoldenStaffIsBought"));
         Assert.Equal(100.0, Social.ReportedProgress["in.ellavel.gangnamrun.fullyupgrademagnet"]);
         Assert.Equal("Bought", game.ValueAfter("Magnet"));
