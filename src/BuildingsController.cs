@@ -16,7 +16,7 @@ public class BuildingsController : MonoBehaviour
 
     public Environment.EnvironmentType environmentType;
 
-    public static bool IsMountains { get; set; }
+    public static bool IsMountains { get; private set; }
 
     private void Awake()
     {
