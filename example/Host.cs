@@ -1,6 +1,7 @@
 // The example host: starts the game on the engine stand-in, runs typed commands as a player's input and
 // prints what the screen shows after each.
 using System;
+using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
 using System.Linq;
@@ -11,6 +12,7 @@ public class Host
 {
     private const float FrameTime = 1f / 30;
     private const int MaxFramesPerCommand = 600;
+    private const float HitDistance = 2;
 
     private readonly TextWriter output;
     private readonly bool realTime;
@@ -63,8 +65,11 @@ public class Host
                 Obstacle.ObstacleType type;
                 if (!Enum.TryParse(argument, true, out type) || !PersonController.Instance)
                     return Fail("hit takes an obstacle type, during a run");
-                Hit(type);
-                RunFrames(2);
+                Obstacle item = Place(type, HitDistance);
+                if (item == null)
+                    return Fail("the run's items hold no " + type);
+                // on until the person has come to it
+                RunFrames(2 + Mathf.CeilToInt((item.transform.position.z - PersonController.Instance.transform.position.z) / (PersonController.Instance.ForwardMovingSpeed * FrameTime)));
                 break;
             case "quit":
                 return false;
@@ -141,22 +146,34 @@ public class Host
             Thread.Sleep((int)(FrameTime * 1000));
     }
 
-    // As the engine's physics would: a new object of that type on a terrain part, run into by the person.
-    private static void Hit(Obstacle.ObstacleType type)
+    // As the road places things: a copy of that type's item from the run's list, that far ahead of the person, in
+    // its stripe and at its level (an arc open in another stripe), through InitObstacle. A crossing dragon goes
+    // as far ahead as it starts to cross. Null when the list holds no such item.
+    public static Obstacle Place(Obstacle.ObstacleType type, float distance)
     {
-        var terrainPart = new GameObject("TerrainPart");
-        terrainPart.AddComponent<TerrainPart>();
-        terrainPart.transform.position = PersonController.Instance.transform.position;
-        var item = new GameObject(type.ToString());
-        item.transform.parent = terrainPart.transform;
-        item.AddComponent<Obstacle>().Type = type;
-        PersonController.Instance.gameObject.SendMessage("OnTriggerEnter", item.AddComponent<Collider>());
+        Obstacle template = ItemsProperties.Instance.obstacles.Find(o => o.Type == type);
+        if (template == null)
+            return null;
+        if (template.GetComponent<ConstantMotion>() != null)
+            distance = template.GetComponent<DragonController>().acrossStartDistance;
+
+        PersonController person = PersonController.Instance;
+        var place = new GameObject("Placed");
+        place.transform.position = new Vector3(0, 0, person.transform.position.z + distance);
+        var item = (Obstacle)UnityEngine.Object.Instantiate(template);
+        item.transform.parent = place.transform;
+        item.gameObject.SetActiveRecursively(true);
+        item.Stripe = person.Stripe;
+        item.Height = person.Level;
+        item.FreeStripes = new List<int> { person.Stripe == 1 ? 0 : person.Stripe + 1 };
+        item.InitObstacle(null);
+        return item;
     }
 
     // Runs at least that many frames, and on until no level is loading and no motion runs.
     private void RunFrames(int minimum)
     {
-        for (int frames = 1; frames <= MaxFramesPerCommand && !Engine.QuitRequested; frames++)
+        for (int frames = 1; frames <= minimum + MaxFramesPerCommand && !Engine.QuitRequested; frames++)
         {
             int loads = Engine.LevelLoads;
             Frame();
@@ -177,6 +194,16 @@ public class Host
             output.WriteLine(control);
     }
 
+    private void PrintRun(PersonController person)
+    {
+        output.WriteLine("View {0} through {1}", PersonController.PersonView, GameController.ActiveCamera.name);
+        output.WriteLine("Person in stripe {0} at level {1}", person.Stripe, person.Level);
+        float z = person.transform.position.z;
+        foreach (Obstacle item in Engine.FindAll<Obstacle>().Where(o => o.transform.position.z > z).OrderBy(o => o.transform.position.z))
+            output.WriteLine("Ahead {0:0} m: {1} in stripe {2} at level {3}, free stripes [{4}]", item.transform.position.z - z, item.Type, item.Stripe,
+                             item.Height, string.Join(", ", item.FreeStripes));
+    }
+
     private void PrintScreen()
     {
         output.WriteLine("-- level {0}:", Application.loadedLevel);
@@ -187,7 +214,7 @@ public class Host
             output.WriteLine("GUITexture {0} \"{1}\" at {2} scale {3}", texture.name, texture.texture == null ? "" : texture.texture.name,
                              texture.transform.localPosition, texture.transform.localScale);
         if (PersonController.Instance)
-            output.WriteLine("View {0} through {1}", PersonController.PersonView, GameController.ActiveCamera.name);
+            PrintRun(PersonController.Instance);
         foreach (string line in Debug.Lines)
             output.WriteLine("log: " + line);
         Debug.Lines.Clear();

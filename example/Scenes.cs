@@ -104,7 +104,7 @@ public static class Scenes
 
         sceneController.storeMenu = Menu("StoreMenu", "Upgrades");
         sceneController.storeMenu.scrollViewRect = new Rect(0, 135, 320, 290);
-        sceneController.storeMenu.scrollHeight = 780;
+        sceneController.storeMenu.scrollHeight = 790;
         BuildStore(sceneController.storeMenu.gameObject.AddComponent<StoreMenuController>());
 
         sceneController.bottlesMenu = Menu("BottlesMenu", "Get Gems");
@@ -199,10 +199,12 @@ public static class Scenes
         game.AddComponent<StatsController>();
         AddAudio(game);
         AddFonts(game);
+        game.AddComponent<InputController>();
+        new GameObject("Buildings").AddComponent<BuildingsController>().environmentType = BuildingsController.Environment.EnvironmentType.City;
 
         var person = new GameObject("Person");
         person.transform.position = new Vector3(0, 1.5f, 0);
-        person.AddComponent<Collider>();
+        Box(person, Vector3.zero, new Vector3(2, 2, 2));
         var personController = person.AddComponent<PersonController>();
         personController.forwardMinMovingSpeed = 40;
         personController.stripeWidth = 9.5f;
@@ -210,6 +212,21 @@ public static class Scenes
         personController.movingDownAltitude = 2;
         personController.followBehindCamera = Child("FollowBehindCamera", person.transform, new Vector3(0, 4, -8)).AddComponent<Camera>();
         personController.lookForwardCamera = Child("LookForwardCamera", person.transform, new Vector3(0, 0.2f, 0.5f)).AddComponent<Camera>();
+
+        var ground = Child("Ground", person.transform, new Vector3(0, -1.5f, 0)).AddComponent<GrassTerrainController>();
+        ground.grass = Child("Grass", ground.transform, Vector3.zero).transform;
+        ground.grass.gameObject.AddComponent<Renderer>();
+        ground.offsetCoefficient = 0.1f;
+
+        BuildItems();
+        var road = new GameObject("Road");
+        road.transform.position = new Vector3(0, 0, RoadStart);
+        for (int i = 0; i < RoadParts; i++)
+        {
+            var part = Child("TerrainPart", road.transform, new Vector3(0, 0, i * RoadPartLength)).AddComponent<TerrainPart>();
+            part.length = RoadPartLength;
+            part.partsCount = RoadParts;
+        }
 
         var ui = new GameObject("UI");
         var uiController = ui.AddComponent<UIController>();
@@ -245,7 +262,7 @@ public static class Scenes
 
         var inGame = Child("InGame", ui.transform, Vector3.zero);
         Child("ScoreText", inGame.transform, new Vector3(0.95f, 0.95f, 0)).AddComponent<GUIText>().text = "0";
-        Child("MultiplierText", inGame.transform, new Vector3(0.95f, 0.9f, 0)).AddComponent<GUIText>().text = "x1";
+        Child("MultiplierText", inGame.transform, new Vector3(0.95f, 0.9f, 0)).AddComponent<GUIText>().text = "1 x";
         uiController.inGameMenu = inGame.transform;
         uiController.pausedMenu = Menu("Pause", "Paused", ui.transform).transform;
         uiController.deathScreenMenu = Menu("DeathScreen", "Game Over", ui.transform).transform;
@@ -258,5 +275,93 @@ public static class Scenes
             background = MenuScreen.CreateGuiTexture("BarBackground", bar.transform, new Vector3(0.5f, 0.88f, 0), Image("bar-background")),
             foreground = MenuScreen.CreateGuiTexture("BarForeground", bar.transform, new Vector3(0.5f, 0.88f, 1), Image("bar-foreground"))
         };
+    }
+
+    // The road: its parts, each with one obstacle, start two seconds ahead of the person at the least speed.
+    private const float RoadStart = 80;
+    private const float RoadPartLength = 40;
+    private const int RoadParts = 8;
+
+    private static BoxCollider Box(GameObject gameObject, Vector3 center, Vector3 size)
+    {
+        var box = gameObject.AddComponent<BoxCollider>();
+        box.center = center;
+        box.size = size;
+        return box;
+    }
+
+    // The obstacle list's templates, inactive, as the road and the host copy them. The levels lie at y -0.5, 1.5
+    // and 5.5, the stripes at x -9.5, 0 and 9.5: a tall box blocks every level, a low one the lower two, a flat one one.
+    private static void BuildItems()
+    {
+        var items = new GameObject("Items").AddComponent<ItemsProperties>();
+        items.obstacles = new List<Obstacle>();
+        var tall = new Vector3(8, 10, 2);
+        var mid = new Vector3(0, 2.5f, 0);
+
+        Box(Template(items, Obstacle.ObstacleType.Obstacle, Obstacle.ObstaclePosition.OnGround, Obstacle.ObstacleWidth.OneStripe,
+                     Obstacle.ObstacleAvoidWay.Aside, 2).gameObject, mid, tall);
+
+        Obstacle arc = Template(items, Obstacle.ObstacleType.Arc, Obstacle.ObstaclePosition.OnGround, Obstacle.ObstacleWidth.AllStripes,
+                                Obstacle.ObstacleAvoidWay.Aside, 1);
+        var holder = Child("ModelHolder", arc.transform, Vector3.zero);
+        for (int stripe = -1; stripe <= 1; stripe++)
+        {
+            Box(Child("box" + (stripe + 2), holder.transform, new Vector3(stripe * 9.5f, 0, 0)), mid, tall);
+            Child("plane0" + (stripe + 2), holder.transform, new Vector3(stripe * 9.5f, 5, 0));
+        }
+
+        Obstacle dragon = Template(items, Obstacle.ObstacleType.Dragon, Obstacle.ObstaclePosition.CharacterLevel, Obstacle.ObstacleWidth.OneStripe,
+                                   Obstacle.ObstacleAvoidWay.Aside, 1);
+        dragon.gameObject.AddComponent<DragonController>();
+        Box(dragon.gameObject, new Vector3(0, 1, 0), tall);
+
+        // a crossing dragon is across the middle stripe as the person comes by, covering every stripe of its level
+        foreach (var side in new[] { new { Type = Obstacle.ObstacleType.DragonLeft, StartX = -20f }, new { Type = Obstacle.ObstacleType.DragonRight, StartX = 20f } })
+        {
+            Obstacle across = Template(items, side.Type, Obstacle.ObstaclePosition.CharacterLevel, Obstacle.ObstacleWidth.AllStripes,
+                                       Obstacle.ObstacleAvoidWay.UpDown, 0.5f);
+            var controller = across.gameObject.AddComponent<DragonController>();
+            controller.acrossStartX = side.StartX;
+            controller.acrossStartDistance = 40;
+            across.gameObject.AddComponent<ConstantMotion>();
+            Box(across.gameObject, Vector3.zero, new Vector3(24, 1.5f, 2));
+        }
+
+        Obstacle fire = Template(items, Obstacle.ObstacleType.DragonsFire, Obstacle.ObstaclePosition.OnGround, Obstacle.ObstacleWidth.AllStripes,
+                                 Obstacle.ObstacleAvoidWay.Up, 1);
+        fire.gameObject.AddComponent<DragonsFireController>();
+        Box(fire.gameObject, Vector3.zero, new Vector3(28, 4, 2));
+
+        foreach (var item in new[] { new { Type = Obstacle.ObstacleType.Alcohol, Frequency = 4f }, new { Type = Obstacle.ObstacleType.Portal, Frequency = 0.25f },
+                                     new { Type = Obstacle.ObstacleType.Claw, Frequency = 0.25f }, new { Type = Obstacle.ObstacleType.WineBooster, Frequency = 0.25f },
+                                     new { Type = Obstacle.ObstacleType.GoldenStaff, Frequency = 0.25f } })
+        {
+            Obstacle pickup = Template(items, item.Type, Obstacle.ObstaclePosition.CharacterLevel, Obstacle.ObstacleWidth.OneStripe,
+                                       Obstacle.ObstacleAvoidWay.None, item.Frequency);
+            pickup.gameObject.AddComponent<LookAtCamera>();
+            Box(pickup.gameObject, Vector3.zero, Vector3.one);
+        }
+
+        foreach (Obstacle template in items.obstacles)
+            template.gameObject.SetActiveRecursively(false);
+    }
+
+    private static Obstacle Template(ItemsProperties items, Obstacle.ObstacleType type, Obstacle.ObstaclePosition position,
+                                     Obstacle.ObstacleWidth width, Obstacle.ObstacleAvoidWay avoidWay, float frequency)
+    {
+        var obstacle = Child(type.ToString(), items.transform, Vector3.zero).AddComponent<Obstacle>();
+        obstacle.Type = type;
+        obstacle.Position = position;
+        obstacle.Width = width;
+        obstacle.AvoidWay = avoidWay;
+        obstacle.Frequency = frequency;
+        obstacle.environmentTypes = new List<BuildingsController.Environment.EnvironmentType>
+        {
+            BuildingsController.Environment.EnvironmentType.City,
+            BuildingsController.Environment.EnvironmentType.Mountains
+        };
+        items.obstacles.Add(obstacle);
+        return obstacle;
     }
 }

@@ -5,10 +5,8 @@ using UnityEngine;
 
 public class DragonsFireController : MonoBehaviour
 {
-    public float RoadHeight { get; private set; }
-
     public void SetRoadHeight(float height)
     {
-        RoadHeight = height;
+        transform.localPosition = new Vector3(transform.localPosition.x, height, transform.localPosition.z);
     }
 }

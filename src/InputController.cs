@@ -1,6 +1,6 @@
 /*
- * Turns one-finger touches into swipes: a touch that ends after moving far enough sideways is a swipe
- * left or right for that frame, and the touch counts as handled once it has moved that far.
+ * Turns one-finger touches into swipes: a touch that ends after moving far enough is a swipe left, right,
+ * up or down, along its longer axis, for that frame, and the touch counts as handled once it has moved that far.
  */
 using UnityEngine;
 
@@ -10,7 +10,9 @@ public class InputController : MonoBehaviour
     {
         None,
         SwipeLeft,
-        SwipeRight
+        SwipeRight,
+        SwipeUp,
+        SwipeDown
     }
 
     private const float SwipeMinDistance = 30;
@@ -44,7 +46,8 @@ public class InputController : MonoBehaviour
 
         Touch touch = Input.touches[0];
         Vector2 move = touch.position - touchStartPosition;
-        bool isSwipe = Mathf.Abs(move.x) > Tools.ScaleScalar(SwipeMinDistance) && Mathf.Abs(move.x) > Mathf.Abs(move.y);
+        bool isSideways = Mathf.Abs(move.x) > Mathf.Abs(move.y);
+        bool isSwipe = Mathf.Max(Mathf.Abs(move.x), Mathf.Abs(move.y)) > Tools.ScaleScalar(SwipeMinDistance);
 
         switch (touch.phase)
         {
@@ -56,8 +59,10 @@ public class InputController : MonoBehaviour
                 IsTouchHandled |= isSwipe;
                 break;
             case TouchPhase.Ended:
-                if (isSwipe)
+                if (isSwipe && isSideways)
                     currentInput = move.x < 0 ? InputType.SwipeLeft : InputType.SwipeRight;
+                else if (isSwipe)
+                    currentInput = move.y < 0 ? InputType.SwipeDown : InputType.SwipeUp;
                 break;
         }
     }

@@ -1,6 +1,6 @@
 /*
  * Moves a value over time: an abstract motion takes AbstractVector from one vector to another along a
- * square-root curve (fast, then slowing down), after a delay, and tells its end.
+ * square-root curve (fast, then slowing down), after a delay, tells its end and removes itself.
  */
 using UnityEngine;
 
@@ -29,8 +29,6 @@ public class Motion : MonoBehaviour
     private float delay;
     private Vector3 from;
     private Vector3 to;
-    private bool loop;
-    private bool destroyOnEnd;
     private float elapsed;
 
     public Vector3 AbstractVector { get; private set; }
@@ -43,8 +41,6 @@ public class Motion : MonoBehaviour
         motion.delay = delay;
         motion.from = from;
         motion.to = to;
-        motion.loop = loop;
-        motion.destroyOnEnd = destroyOnEnd;
         motion.AbstractVector = from;
         return motion;
     }
@@ -58,18 +54,9 @@ public class Motion : MonoBehaviour
         if (t < 1)
             return;
 
-        if (loop)
-        {
-            elapsed = delay;
-            return;
-        }
-
         if (OnMotionEnd != null)
             OnMotionEnd(this);
 
-        if (destroyOnEnd)
-            Destroy(this);
-        else
-            enabled = false;
+        Destroy(this);
     }
 }

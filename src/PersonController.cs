@@ -1,7 +1,7 @@
 /*
- * The running person: moves forward while time runs, counts the way run into the run's distance, and
- * sorts what it runs into: an obstacle ends the run, an alcohol bottle is a gem, a power-up item starts
- * that power-up.
+ * The running person: moves forward while time runs, counts the way run into the run's distance, moves
+ * one stripe aside or one level up or down on a swipe, and sorts what it runs into: an obstacle ends the
+ * run, an alcohol bottle is a gem, a power-up item starts that power-up; a taken item disappears.
  */
 using UnityEngine;
 
@@ -36,13 +36,19 @@ public class PersonController : MonoBehaviour
     public Camera lookForwardCamera;
 
     private float distance;
+    private Vector3 stationaryPosition;
 
     public float Alcohol { get; private set; }
     public float ForwardMovingSpeed { get; private set; }
 
+    // -1, 0 or 1: left to right, and down, level or up
+    public int Stripe { get; private set; }
+    public int Level { get; private set; }
+
+    // where the person runs in the middle stripe on its own level
     public Vector3 StationaryPosition
     {
-        get { return transform.position; }
+        get { return new Vector3(stationaryPosition.x, stationaryPosition.y, transform.position.z); }
     }
 
     public bool IsWormHole
@@ -58,6 +64,7 @@ public class PersonController : MonoBehaviour
     {
         Instance = this;
         ForwardMovingSpeed = forwardMinMovingSpeed;
+        stationaryPosition = transform.position;
     }
 
     private void Start()
@@ -67,10 +74,29 @@ public class PersonController : MonoBehaviour
 
     private void Update()
     {
+        Steer();
+
         float step = ForwardMovingSpeed * Time.deltaTime;
         transform.position += new Vector3(0, 0, step);
         distance += step;
         StatsController.Instance.Distance = (int)distance;
+    }
+
+    private void Steer()
+    {
+        if (InputController.Instance.IsInput(InputController.InputType.SwipeLeft))
+            Stripe = Mathf.Clamp(Stripe - 1, -1, 1);
+        else if (InputController.Instance.IsInput(InputController.InputType.SwipeRight))
+            Stripe = Mathf.Clamp(Stripe + 1, -1, 1);
+        else if (InputController.Instance.IsInput(InputController.InputType.SwipeUp))
+            Level = Mathf.Clamp(Level + 1, -1, 1);
+        else if (InputController.Instance.IsInput(InputController.InputType.SwipeDown))
+            Level = Mathf.Clamp(Level - 1, -1, 1);
+        else
+            return;
+
+        float altitude = Level > 0 ? movingUpAltitude : (Level < 0 ? -movingDownAltitude : 0);
+        transform.position = new Vector3(stationaryPosition.x + Stripe * stripeWidth, stationaryPosition.y + altitude, transform.position.z);
     }
 
     private void OnTriggerEnter(Collider other)
@@ -85,10 +111,12 @@ public class PersonController : MonoBehaviour
         {
             StatsController.Instance.BottlesCount++;
             Alcohol = Mathf.Min(Alcohol + AlcoholPerBottle, MaxAlcohol);
+            Destroy(item);
         }
         else if (item.GetComponent<Obstacle>() != null && Obstacle.IsPowerUp(item))
         {
             StartPowerUp(GetPowerUpType(item));
+            Destroy(item);
         }
     }
 

@@ -1,5 +1,6 @@
 /*
  * Holds the current run's figures and, in PlayerPrefs, the figures of all runs and the gems to spend.
+ * In a run, the HUD's score and multiplier texts show the run's figures.
  */
 using UnityEngine;
 
@@ -63,6 +64,16 @@ public class StatsController : MonoBehaviour
     {
         Instance = this;
         Multiplier = 1;
+    }
+
+    private void LateUpdate()
+    {
+        if (!UIController.Instance)
+            return;
+
+        Transform inGame = UIController.Instance.transform.FindChild("InGame");
+        inGame.FindChild("ScoreText").GetComponent<GUIText>().text = string.Format("{0:N0}", Score);
+        inGame.FindChild("MultiplierText").GetComponent<GUIText>().text = string.Format("{0} x", Multiplier);
     }
 
     public void BuyBottleOnStore(int bottlesCount)

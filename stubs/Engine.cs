@@ -16,6 +16,7 @@ namespace UnityEngine
 
         internal static readonly List<GameObject> Objects = new List<GameObject>();
         internal static readonly List<MonoBehaviour> Behaviours = new List<MonoBehaviour>();
+        private static readonly HashSet<Tuple<BoxCollider, BoxCollider>> touching = new HashSet<Tuple<BoxCollider, BoxCollider>>();
 
         public static bool QuitRequested;
         public static int LevelLoads { get; private set; }
@@ -29,6 +30,7 @@ namespace UnityEngine
                 Object.Destroy(gameObject);
             Objects.Clear();
             Behaviours.Clear();
+            touching.Clear();
             pendingLevel = null;
             building = true;
             try
@@ -71,7 +73,7 @@ namespace UnityEngine
             behaviour.Invoke("Awake");
         }
 
-        // One frame: Awakes of objects shown since, pending Starts, Update, coroutines, then OnGUI; a requested level loads at its end.
+        // One frame: Awakes of objects shown since, pending Starts, Update, LateUpdate, triggers, coroutines, then OnGUI; a requested level loads at its end.
         public static void Frame(float deltaTime)
         {
             Time.deltaTime = deltaTime * Time.timeScale;
@@ -91,6 +93,9 @@ namespace UnityEngine
             foreach (MonoBehaviour behaviour in Running(true))
                 behaviour.Invoke("Update");
             foreach (MonoBehaviour behaviour in Running(true))
+                behaviour.Invoke("LateUpdate");
+            Collide();
+            foreach (MonoBehaviour behaviour in Running(true))
                 behaviour.StepCoroutines();
             foreach (MonoBehaviour behaviour in Running(true))
             {
@@ -101,6 +106,29 @@ namespace UnityEngine
             GUI.EndFrame();
             if (pendingLevel != null && pendingFrames-- <= 0)
                 LoadLevel(pendingLevel.Value);
+        }
+
+        // As the physics engine delivers triggers: when the boxes of two active objects come to overlap, OnTriggerEnter
+        // goes once to each one's scripts with the other's collider; nothing while time stands still.
+        private static void Collide()
+        {
+            List<BoxCollider> boxes = FindAll<BoxCollider>().ToList();
+            for (int i = 0; i < boxes.Count; i++)
+            {
+                for (int j = i + 1; j < boxes.Count && Time.timeScale > 0; j++)
+                {
+                    BoxCollider a = boxes[i], b = boxes[j];
+                    var pair = Tuple.Create(a, b);
+                    if (!a.Overlaps(b))
+                        touching.Remove(pair);
+                    else if (a && b && touching.Add(pair))
+                    {
+                        a.gameObject.SendMessage("OnTriggerEnter", b);
+                        if (b)
+                            b.gameObject.SendMessage("OnTriggerEnter", a);
+                    }
+                }
+            }
         }
 
         private static IEnumerable<MonoBehaviour> Running(bool started)
@@ -158,7 +186,7 @@ namespace UnityEngine
         public static void Log(object message) { Lines.Add(message == null ? "Null" : message.ToString()); }
     }
 
-    public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
+    public enum TouchPhase { Began, Moved, Ended, Canceled }
 
     public enum KeyCode { Escape, H, S }
 

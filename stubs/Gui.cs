@@ -81,7 +81,6 @@ namespace UnityEngine
 
         private static string NameOf(Texture texture) { return texture == null ? null : texture.name; }
 
-        public static void Label(Rect position, string text) { Record("Label", position, text); }
         public static void Label(Rect position, string text, GUIStyle style) { Record("Label", position, text); }
         public static void Label(Rect position, Texture image, GUIStyle style) { Record("Label", position, NameOf(image)); }
 

@@ -19,9 +19,6 @@ namespace UnityEngine
         public static Vector2 operator *(float d, Vector2 a) { return new Vector2(a.x * d, a.y * d); }
         public static Vector2 operator /(Vector2 a, float d) { return new Vector2(a.x / d, a.y / d); }
         public static implicit operator Vector3(Vector2 v) { return new Vector3(v.x, v.y, 0); }
-        public static implicit operator Vector2(Vector3 v) { return new Vector2(v.x, v.y); }
-
-        public override string ToString() { return string.Format("({0:0.##}, {1:0.##})", x, y); }
     }
 
     public struct Vector3
@@ -34,8 +31,6 @@ namespace UnityEngine
 
         public static Vector3 zero { get { return new Vector3(0, 0, 0); } }
         public static Vector3 one { get { return new Vector3(1, 1, 1); } }
-        public static Vector3 forward { get { return new Vector3(0, 0, 1); } }
-        public float magnitude { get { return (float)Math.Sqrt(x * x + y * y + z * z); } }
 
         public static Vector3 operator +(Vector3 a, Vector3 b) { return new Vector3(a.x + b.x, a.y + b.y, a.z + b.z); }
         public static Vector3 operator -(Vector3 a, Vector3 b) { return new Vector3(a.x - b.x, a.y - b.y, a.z - b.z); }
@@ -63,19 +58,6 @@ namespace UnityEngine
             double pitch = -Math.Atan2(direction.y, Math.Sqrt(direction.x * direction.x + direction.z * direction.z)) / 2;
             return new Quaternion((float)(Math.Cos(yaw) * Math.Sin(pitch)), (float)(Math.Sin(yaw) * Math.Cos(pitch)),
                                   (float)(-Math.Sin(yaw) * Math.Sin(pitch)), (float)(Math.Cos(yaw) * Math.Cos(pitch)));
-        }
-
-        public static Vector3 operator *(Quaternion q, Vector3 v)
-        {
-            // v + 2w(u x v) + 2u x (u x v), u being the vector part
-            var u = new Vector3(q.x, q.y, q.z);
-            Vector3 t = Cross(u, v) * 2;
-            return v + t * q.w + Cross(u, t);
-        }
-
-        private static Vector3 Cross(Vector3 a, Vector3 b)
-        {
-            return new Vector3(a.y * b.z - a.z * b.y, a.z * b.x - a.x * b.z, a.x * b.y - a.y * b.x);
         }
     }
 
@@ -119,6 +101,7 @@ namespace UnityEngine
         public static float Sqrt(float f) { return (float)Math.Sqrt(f); }
         public static int RoundToInt(float f) { return (int)Math.Round(f, MidpointRounding.ToEven); }
         public static int CeilToInt(float f) { return (int)Math.Ceiling(f); }
+        public static int Clamp(int value, int min, int max) { return Math.Max(min, Math.Min(value, max)); }
     }
 
     public static class Random
@@ -126,5 +109,7 @@ namespace UnityEngine
         private static readonly System.Random random = new System.Random();
 
         public static int Range(int min, int max) { return random.Next(min, max); }
+
+        public static float Range(float min, float max) { return min + (float)random.NextDouble() * (max - min); }
     }
 }

@@ -1,5 +1,5 @@
-// Stand-in for the Unity engine's object model: Object, GameObject, Component, Transform, Behaviour,
-// MonoBehaviour and the plain components the scripts use. Only the members the game's scripts call.
+// Stand-in for the Unity engine's object model: Object (with Instantiate), GameObject, Component, Transform,
+// Behaviour, MonoBehaviour and the plain components the scripts and scenes use. Only the members they call.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -39,6 +39,19 @@ namespace UnityEngine
         }
 
         internal virtual void OnDestroy() { destroyed = true; }
+
+        // A copy of the object, or of the object the component is on, with its components and children,
+        // woken as the copy's objects are active; the copy has no parent. A component gives its copy.
+        public static Object Instantiate(Object original)
+        {
+            var component = original as Component;
+            GameObject source = component == null ? (GameObject)original : component.gameObject;
+            var copies = new List<Component>();
+            GameObject copy = source.Copy(copies);
+            foreach (Component added in copies)
+                Engine.ComponentAdded(added);
+            return component == null ? copy : copy.components[source.components.IndexOf(component)];
+        }
     }
 
     public sealed class GameObject : Object
@@ -88,6 +101,23 @@ namespace UnityEngine
                 behaviour.Invoke(methodName, value);
         }
 
+        internal GameObject Copy(List<Component> copies)
+        {
+            var copy = new GameObject(name) { active = active };
+            copy.transform.localPosition = transform.localPosition;
+            copy.transform.localRotation = transform.localRotation;
+            copy.transform.localScale = transform.localScale;
+            foreach (Component component in components.Skip(1))
+            {
+                Component added = component.Copy();
+                copy.Attach(added);
+                copies.Add(added);
+            }
+            foreach (Transform child in transform.children)
+                child.gameObject.Copy(copies).transform.parent = copy.transform;
+            return copy;
+        }
+
         private void Attach(Component component)
         {
             component.gameObject = this;
@@ -112,6 +142,8 @@ namespace UnityEngine
         public Renderer renderer { get { return gameObject.renderer; } }
 
         public T GetComponent<T>() where T : Component { return gameObject.GetComponent<T>(); }
+
+        internal virtual Component Copy() { return (Component)MemberwiseClone(); }
 
         internal override void OnDestroy()
         {
@@ -155,8 +187,6 @@ namespace UnityEngine
             set { localRotation = value; }
         }
 
-        public Vector3 forward { get { return rotation * Vector3.forward; } }
-
         public Transform FindChild(string childName)
         {
             return children.FirstOrDefault(c => c.gameObject.name == childName);
@@ -175,10 +205,18 @@ namespace UnityEngine
     public class MonoBehaviour : Behaviour
     {
         private static readonly Dictionary<string, MethodInfo> methods = new Dictionary<string, MethodInfo>();
-        private readonly List<IEnumerator> coroutines = new List<IEnumerator>();
+        private List<IEnumerator> coroutines = new List<IEnumerator>();
 
         internal bool awoken;
         internal bool started;
+
+        internal override Component Copy()
+        {
+            var copy = (MonoBehaviour)base.Copy();
+            copy.awoken = copy.started = false;
+            copy.coroutines = new List<IEnumerator>();
+            return copy;
+        }
 
         public void StartCoroutine(IEnumerator routine)
         {
@@ -242,6 +280,20 @@ namespace UnityEngine
 
     public class Collider : Component
     {
+    }
+
+    public class BoxCollider : Collider
+    {
+        public Vector3 center;
+        public Vector3 size;
+
+        // Boxes along the world axes, as the stand-in's transforms only translate.
+        internal bool Overlaps(BoxCollider other)
+        {
+            Vector3 distance = transform.position + center - (other.transform.position + other.center);
+            return Mathf.Abs(distance.x) * 2 < size.x + other.size.x && Mathf.Abs(distance.y) * 2 < size.y + other.size.y
+                   && Mathf.Abs(distance.z) * 2 < size.z + other.size.z;
+        }
     }
 
     public class AudioSource : Behaviour

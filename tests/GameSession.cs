@@ -9,7 +9,7 @@ using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
-public sealed class GameSession
+public sealed class GameSession : IDisposable
 {
     // The one way to a paid answer: a billing service that lies among the tests alone.
     private class PaidBillingService : IInAppBillingService
@@ -19,11 +19,12 @@ public sealed class GameSession
 
     private static readonly IInAppBillingService StoreBilling = InAppBilling.Service;
     private readonly StringWriter output = new StringWriter();
+    private readonly string playerPrefsFile = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".json");
     private Host host;
 
     public GameSession()
     {
-        Environment.SetEnvironmentVariable("PLAYERPREFS_FILE", Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".json"));
+        Environment.SetEnvironmentVariable("PLAYERPREFS_FILE", playerPrefsFile);
         Engine.QuitRequested = false;
         Time.timeScale = 1;
         Screen.height = 960;
@@ -32,6 +33,11 @@ public sealed class GameSession
         Social.ReportedProgress.Clear();
         Debug.Lines.Clear();
         typeof(MainMenuController).GetField("isInitialized", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, false);
+    }
+
+    public void Dispose()
+    {
+        File.Delete(playerPrefsFile);
     }
 
     public string Start()
@@ -102,6 +108,13 @@ public sealed class GameSession
         Do("swipe up", "swipe up", "swipe up", "swipe up", "swipe up");
         Buy("Survival Mode");
         Do("click Back");
+    }
+
+    // Takes the road's obstacles away; the parts that come round again bring new ones from ten seconds on.
+    public static void ClearRoad()
+    {
+        foreach (Obstacle obstacle in Engine.FindAll<Obstacle>())
+            UnityEngine.Object.Destroy(obstacle.gameObject);
     }
 
     public static string Header { get { return Engine.FindAll<GUIText>().Single(t => t.name == "Header").text; } }

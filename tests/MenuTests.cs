@@ -9,7 +9,7 @@ public class MenuTests
     [Fact]
     public void MenusStartHiddenAndTheMainMenuShowsWithDriftingClouds()
     {
-        var game = new GameSession();
+        using var game = new GameSession();
         game.Start();
         SelectModeSceneController menus = SelectModeSceneController.Instance;
 
@@ -33,7 +33,7 @@ public class MenuTests
     [Fact]
     public void MainMenuCreatesTheAdFlagShowsOneAdALaunchAndSignsIn()
     {
-        var game = new GameSession();
+        using var game = new GameSession();
         string start = game.Start();
 
         Assert.True(PlayerPrefs.HasKey("removead"));
@@ -51,7 +51,7 @@ public class MenuTests
     [Fact]
     public void MainMenuButtonsOpenTheirMenusAndEscapeQuits()
     {
-        var game = new GameSession();
+        using var game = new GameSession();
         game.Start();
 
         foreach (var menu in new[] { new[] { "Play", "Select Mode" }, new[] { "Options", "Options" }, new[] { "Stats", "Stats" }, new[] { "Upgrades", "Upgrades" } })
@@ -72,7 +72,7 @@ public class MenuTests
     [Fact]
     public void ModeSelectSlidesBetweenCardsAndTheClassicCardStartsTheRun()
     {
-        var game = new GameSession();
+        using var game = new GameSession();
         game.Start();
         game.Do("click Play");
         Rect cardRect = game.Control("classic-card").Rect;
@@ -98,7 +98,7 @@ public class MenuTests
     [Fact]
     public void SurvivalStaysLockedUntilBoughtAndThenStartsASurvivalRun()
     {
-        var game = new GameSession();
+        using var game = new GameSession();
         game.Start();
         game.Do("click Play", "swipe left", "click survival-card");
         Assert.Equal(0, Application.loadedLevel);
@@ -120,7 +120,7 @@ public class MenuTests
     [Fact]
     public void OptionsAreStoredOnBackAndShownAgainAfterARestart()
     {
-        var game = new GameSession();
+        using var game = new GameSession();
         game.Start();
         game.Do("click Options");
         Rect music = Engine.Controls.First(c => c.Kind == "Slider").Rect;
@@ -147,7 +147,7 @@ public class MenuTests
     [Fact]
     public void StatsShowWhatFinishedRunsRecorded()
     {
-        var game = new GameSession();
+        using var game = new GameSession();
         game.StartRun();
         game.Do("wait 1", "hit Alcohol", "hit Alcohol", "hit Obstacle");
         int distance = StatsController.Instance.Distance;
@@ -165,7 +165,7 @@ public class MenuTests
     [Fact]
     public void StoreChecksRowsOpensTheChipsStoreAndLeavesUnchecked()
     {
-        var game = new GameSession();
+        using var game = new GameSession();
         game.Start();
         game.GetGems();
         Assert.Equal("300,000", game.ValueAfter("store-banner"));
@@ -193,7 +193,7 @@ public class MenuTests
     [Fact]
     public void PowerUpLevelsCostTheLadderUpToLevelFive()
     {
-        var game = new GameSession();
+        using var game = new GameSession();
         game.Start();
         game.GetGems();
 
@@ -209,7 +209,7 @@ public class MenuTests
         Assert.Equal(15000, PlayerPrefs.GetInt("GoldenStaffBottlesCount"));
         Assert.Equal(15f, PlayerPrefs.GetFloat("GoldenStaffDuration", 0));
         Assert.Equal(1, PlayerPrefs.GetInt("GoldenStaffIsBought"));
-        Assert.Equal(100.0, Social.ReportedProgress["in.ellavel.gangnamrun.fullyupgrademagnet"]);
+        Assert.Equal(100.0, Social.ReportedProgress.Single(p => p.Key.EndsWith(".fullyupgrademagnet")).Value);
         Assert.Equal("Bought", game.ValueAfter("Magnet"));
 
         int left = StatsController.Instance.TotalBottles;
@@ -221,7 +221,7 @@ public class MenuTests
     [Fact]
     public void TooFewGemsShowsTheGetGemsDialogAndTakesNothing()
     {
-        var game = new GameSession();
+        using var game = new GameSession();
         game.Start();
         game.Do("click Upgrades");
         game.Buy("Magnet");
@@ -236,7 +236,7 @@ public class MenuTests
     [Fact]
     public void ABoughtVehicleBecomesActiveAndAnotherBoughtOneCanBeSelected()
     {
-        var game = new GameSession();
+        using var game = new GameSession();
         game.Start();
         game.GetGems();
         game.Do("swipe up", "swipe up");
@@ -249,7 +249,7 @@ public class MenuTests
         Assert.Equal("Bought", game.ValueAfter("The Fat Dragon"));
         Assert.Equal((int)PersonController.PlayerVehicle.HoverBoard, PlayerPrefs.GetInt("PlayerVehicle"));
         Assert.Equal(300000 - 25000, StatsController.Instance.TotalBottles);
-        Assert.True(Social.ReportedProgress.ContainsKey("in.ellavel.gangnamrun.unlockhoverboard"));
+        Assert.Contains(Social.ReportedProgress.Keys, id => id.EndsWith(".unlockhoverboard"));
         Assert.True(StoreMenuController.IsVehicleBought(PersonController.PlayerVehicle.HoverBoard));
 
         game.Do("click The Fat Dragon");
@@ -261,16 +261,16 @@ public class MenuTests
     [Fact]
     public void ChipsStoreListsFivePacksAndAsksBillingWhichAnswersUnpaid()
     {
-        var game = new GameSession();
+        using var game = new GameSession();
         game.Start();
         game.Do("click Upgrades", "click Get Gems");
 
         Assert.Equal(new[] { "$0.99", "$4.99", "$19.99", "$49.99", "$99.99" }, Engine.Controls.Where(c => c.Text.StartsWith("$")).Select(c => c.Text));
         Assert.Equal("180,000", game.ValueAfter("Get 180000 Chips"));
         string pack = game.Do("click Get 180000 Chips");
-        Assert.Contains("Billing: purchase of com.ellavel.upgradeEverything3 requested, answered unpaid", pack);
+        Assert.Matches(@"Billing: purchase of \S+\.upgradeEverything3 requested, answered unpaid", pack);
         string banner = game.Do("click chips-banner");
-        Assert.Contains("purchase of com.ellavel.upgradeEverything1 requested", banner);
+        Assert.Matches(@"purchase of \S+\.upgradeEverything1 requested", banner);
         Assert.Equal(0, StatsController.Instance.TotalBottles);
 
         game.Do("click Back");
@@ -280,7 +280,7 @@ public class MenuTests
     [Fact]
     public void PaidBillingCreditsThePackThatWasTapped()
     {
-        var game = new GameSession();
+        using var game = new GameSession();
         game.Start();
         game.Do("click Upgrades", "click Get Gems");
         game.PayWithPaidBilling("click Get 45000 Chips");

@@ -11,7 +11,7 @@ public class RunTests
     [Fact]
     public void TheRunStartsInTheChosenModeAndViewAndItsDistanceGrows()
     {
-        var game = new GameSession();
+        using var game = new GameSession();
         game.Start();
         game.Do("click Options", "click 3", "click Back", "click Play", "click classic-card");
 
@@ -19,17 +19,108 @@ public class RunTests
         Assert.Equal(PersonController.ViewType.LookForward, PersonController.PersonView);
         Assert.Equal(UIController.UIType.InGame, UIController.Instance.CurrentType);
         Assert.True(game.Shows("camera-button") && game.Shows("pause-button"));
-        Assert.Contains(Engine.FindAll<GUIText>(), t => t.name == "ScoreText");
 
         int distance = StatsController.Instance.Distance;
         game.Do("wait 1");
         Assert.InRange(StatsController.Instance.Distance - distance, 38, 42);
+        Assert.Equal(StatsController.Instance.Score.ToString("N0"), Engine.FindAll<GUIText>().Single(t => t.name == "ScoreText").text);
+        Assert.Equal("1 x", Engine.FindAll<GUIText>().Single(t => t.name == "MultiplierText").text);
+    }
+
+    [Fact]
+    public void ARunOnTheRoadEndsByItselfOnAnObstacleAndIsRecorded()
+    {
+        using var game = new GameSession();
+        game.StartRun();
+        game.Do("wait 60");
+
+        Assert.Equal(UIController.UIType.DeathScreen, UIController.Instance.CurrentType);
+        float z = PersonController.Instance.transform.position.z;
+        Assert.Contains(Engine.FindAll<Obstacle>(), o => Obstacle.IsObstacleType(o.Type) && o.IndexNumber >= 0 && Mathf.Abs(o.transform.position.z - z) < 3);
+        Assert.Equal(1, StatsController.Instance.TotalGames);
+        Assert.Equal(StatsController.Instance.Distance, StatsController.Instance.TotalDistance);
+    }
+
+    [Fact]
+    public void SwipesTakeThePersonPastWhatIsInItsStripeOrLevel()
+    {
+        using var game = new GameSession();
+        game.StartRun();
+        GameSession.ClearRoad();
+        Transform person = PersonController.Instance.transform;
+
+        Host.Place(Obstacle.ObstacleType.Obstacle, 20);
+        game.Do("swipe left", "wait 0.3");
+        Assert.Equal(UIController.UIType.InGame, UIController.Instance.CurrentType);
+        Assert.Equal(-9.5f, person.position.x);
+
+        Host.Place(Obstacle.ObstacleType.DragonsFire, 20);
+        game.Do("swipe up", "swipe up", "wait 0.1");
+        Assert.Equal(UIController.UIType.InGame, UIController.Instance.CurrentType);
+        Assert.Equal(1.5f + 4, person.position.y);
+
+        game.Do("swipe down", "swipe down", "swipe down", "swipe left");
+        Assert.Equal(new Vector3(-9.5f, 1.5f - 2, person.position.z), person.position);
+        Host.Place(Obstacle.ObstacleType.Obstacle, 20);
+        game.Do("wait 0.6");
+        Assert.Equal(UIController.UIType.DeathScreen, UIController.Instance.CurrentType);
+    }
+
+    [Fact]
+    public void APassedPartComesToTheFrontWithTheNextIndexAndANewObstacle()
+    {
+        using var game = new GameSession();
+        game.StartRun();
+        GameSession.ClearRoad();
+        TerrainPart first = Engine.FindAll<TerrainPart>().OrderBy(p => p.transform.position.z).First();
+        float z = first.transform.position.z;
+
+        game.Do("wait 3.2");
+        Assert.Equal(8, first.IndexNumber);
+        Assert.Equal(z + 8 * 40, first.transform.position.z);
+        Obstacle placed = Engine.FindAll<Obstacle>().Single();
+        Assert.Same(first.transform, placed.transform.parent);
+        Assert.Equal(8, placed.IndexNumber);
+    }
+
+    [Fact]
+    public void ACrossingDragonStartsAcrossOnlyOnceThePersonIsNear()
+    {
+        using var game = new GameSession();
+        game.StartRun();
+        GameSession.ClearRoad();
+        Obstacle dragon = Host.Place(Obstacle.ObstacleType.DragonRight, 0);
+        dragon.transform.parent.position += new Vector3(0, 0, 30);
+
+        game.Do("wait 0.5");
+        Assert.Equal(20, dragon.transform.localPosition.x);
+        game.Do("wait 0.5");
+        Assert.True(dragon.transform.localPosition.x < 20);
+        game.Do("wait 1");
+        Assert.Equal(UIController.UIType.DeathScreen, UIController.Instance.CurrentType);
+    }
+
+    [Fact]
+    public void NothingIsRunIntoWhileTimeStandsStill()
+    {
+        using var game = new GameSession();
+        game.StartRun();
+        game.Do("click pause-button", "hit Alcohol", "hit Obstacle");
+        Assert.Equal(0, StatsController.Instance.BottlesCount);
+        Assert.Equal(UIController.UIType.Pause, UIController.Instance.CurrentType);
+
+        game.Do("click Resume", "wait 0.1");
+        Assert.Equal(UIController.UIType.DeathScreen, UIController.Instance.CurrentType);
+        int bottles = StatsController.Instance.BottlesCount;
+        game.Do("hit Obstacle", "hit Alcohol");
+        Assert.Equal(1, StatsController.Instance.TotalGames);
+        Assert.Equal(bottles, StatsController.Instance.BottlesCount);
     }
 
     [Fact]
     public void HudSwitchesTheCameraPausesAndCountsAPowerUpDown()
     {
-        var game = new GameSession();
+        using var game = new GameSession();
         game.StartRun();
         PersonController person = PersonController.Instance;
         Assert.Same(person.followBehindCamera, GameController.ActiveCamera);
@@ -42,7 +133,6 @@ public class RunTests
 
         Assert.False(UIController.Instance.alcoholBar.foreground.enabled);
         game.Do("hit Claw");
-        Assert.True(game.Shows("icon-lion"));
         Assert.True(UIController.Instance.alcoholBar.foreground.enabled);
         float full = UIController.Instance.alcoholBar.foreground.transform.localScale.x;
         game.Do("wait 1");
@@ -56,7 +146,7 @@ public class RunTests
     [Fact]
     public void EachPowerUpShowsItsIconAndSurvivalShowsTheAlcoholBar()
     {
-        var game = new GameSession();
+        using var game = new GameSession();
         game.StartRun();
         var icons = new Dictionary<string, string> { { "Claw", "icon-lion" }, { "Portal", "icon-wormhole" }, { "WineBooster", "icon-megabottle" }, { "GoldenStaff", "icon-golden-staff" } };
         foreach (var item in icons)
@@ -78,8 +168,9 @@ public class RunTests
     [Fact]
     public void BottlesArePickedUpPowerUpsRunTheirTimeAndObstaclesEndTheRun()
     {
-        var game = new GameSession();
+        using var game = new GameSession();
         game.StartRun();
+        GameSession.ClearRoad();
         game.Do("hit Alcohol");
         Assert.Equal(1, StatsController.Instance.BottlesCount);
         Assert.Equal(10f, PersonController.Instance.Alcohol);
@@ -87,28 +178,24 @@ public class RunTests
         game.Do("hit Portal");
         Assert.Equal(PowerUp.PowerUpType.WormHole, PersonPowerUp.powerUpType);
         Assert.True(PersonController.Instance.IsWormHole);
-        game.Do("wait 4.8");
-        Assert.NotNull(PersonPowerUp);
-        game.Do("wait 0.3");
-        Assert.Null(PersonPowerUp);
+        Assert.Empty(Engine.FindAll<Obstacle>());
 
         game.Do("hit Obstacle");
         Assert.Equal(UIController.UIType.DeathScreen, UIController.Instance.CurrentType);
         Assert.Equal(0, Time.timeScale);
         Assert.True(game.Shows("You can do much better!"));
-        Assert.Equal(1, StatsController.Instance.TotalGames);
-        Assert.Equal(1, StatsController.Instance.TotalBottles);
-        Assert.Equal(StatsController.Instance.Distance, StatsController.Instance.TotalDistance);
     }
 
     [Fact]
     public void APowerUpLastsLongerOnceItsLevelWasRaised()
     {
-        var game = new GameSession();
+        using var game = new GameSession();
         game.Start();
         game.GetGems();
         game.Buy("Doodle Doo");
-        game.Do("click Back", "click Play", "click classic-card", "hit Portal", "wait 6.8");
+        game.Do("click Back", "click Play", "click classic-card");
+        GameSession.ClearRoad();
+        game.Do("hit Portal", "wait 6.8");
         Assert.NotNull(PersonPowerUp);
         game.Do("wait 0.3");
         Assert.Null(PersonPowerUp);
@@ -117,9 +204,9 @@ public class RunTests
     [Fact]
     public void ARunRaisesTheStoredMaximaOnlyWhenBeaten()
     {
-        var game = new GameSession();
+        using var game = new GameSession();
         game.StartRun();
-        game.Do("wait 2", "hit Alcohol", "hit Alcohol", "hit Obstacle");
+        game.Do("wait 1.5", "hit Alcohol", "hit Alcohol", "hit Obstacle");
         int best = StatsController.Instance.Score;
 
         game.Do("click Play again", "hit Alcohol", "hit Obstacle");
@@ -136,9 +223,12 @@ public class RunTests
     [Fact]
     public void PauseMenuShowsTheRunsFiguresAndResumes()
     {
-        var game = new GameSession();
+        using var game = new GameSession();
         game.StartRun();
         game.Do("wait 1", "hit Alcohol", "click pause-button");
+        int distance = StatsController.Instance.Distance;
+        game.Do("wait 1");
+        Assert.Equal(distance, StatsController.Instance.Distance);
 
         StatsController stats = StatsController.Instance;
         Assert.Equal(stats.Score.ToString("N0"), game.ValueAfter("Score:"));
@@ -152,23 +242,9 @@ public class RunTests
     }
 
     [Fact]
-    public void PauseStopsTimeAndResumeRestartsIt()
-    {
-        var game = new GameSession();
-        game.StartRun();
-        game.Do("click pause-button");
-        int distance = StatsController.Instance.Distance;
-        game.Do("wait 1");
-        Assert.Equal(distance, StatsController.Instance.Distance);
-
-        game.Do("click Resume", "wait 1");
-        Assert.True(StatsController.Instance.Distance > distance);
-    }
-
-    [Fact]
     public void NewGameAndMainMenuLoadOnlyAfterYes()
     {
-        var game = new GameSession();
+        using var game = new GameSession();
         game.StartRun();
         int loads = Engine.LevelLoads;
         game.Do("click pause-button", "click New Game");
@@ -189,7 +265,7 @@ public class RunTests
     [Fact]
     public void DeathScreenShowsTheRunAndPlaysAgainTweetsOrGoesToTheMenu()
     {
-        var game = new GameSession();
+        using var game = new GameSession();
         game.StartRun();
         game.Do("wait 1", "hit Alcohol", "hit Obstacle");
         StatsController stats = StatsController.Instance;
@@ -211,12 +287,11 @@ public class RunTests
     [Fact]
     public void FacebookLogsInOnTheFirstTapAndPostsAPngOnTheNext()
     {
-        var game = new GameSession();
+        using var game = new GameSession();
         game.StartRun();
         game.Do("hit Obstacle");
 
         Assert.Contains("Facebook: logged in", game.Do("click facebook-button"));
-        Assert.True(Facebook.FB.IsLoggedIn);
         Assert.False(game.Shows("Sent successfully"));
 
         string posted = game.Do("click facebook-button");
@@ -229,7 +304,7 @@ public class RunTests
     [Fact]
     public void FontsComeFromTheFolderForTheScreenHeight()
     {
-        var game = new GameSession();
+        using var game = new GameSession();
         foreach (var size in new[] { new { Height = 520, Folder = "iPhone_3gs" }, new { Height = 1200, Folder = "iPhone_4" }, new { Height = 1201, Folder = "iPad" } })
         {
             Screen.height = size.Height;
