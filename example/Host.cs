@@ -147,7 +147,7 @@ public class Host
     }
 
     // As the road places things: a copy of that type's item from the run's list, that far ahead of the person, in
-    // its stripe and at its level (an arc open in another stripe), through InitObstacle. A crossing dragon goes
+    // its stripe and at its level (an arc open in the first other stripe), through InitObstacle. A crossing dragon goes
     // as far ahead as it starts to cross. Null when the list holds no such item.
     public static Obstacle Place(Obstacle.ObstacleType type, float distance)
     {
@@ -165,7 +165,8 @@ public class Host
         item.gameObject.SetActiveRecursively(true);
         item.Stripe = person.Stripe;
         item.Height = person.Level;
-        item.FreeStripes = new List<int> { person.Stripe == 1 ? 0 : person.Stripe + 1 };
+        item.FreeStripes = new List<int> { -1, 0, 1 };
+        item.FreeStripes.Remove(person.Stripe);
         item.InitObstacle(null);
         return item;
     }
