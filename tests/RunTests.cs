@@ -166,7 +166,7 @@ public class RunTests
     }
 
     [Fact]
-    public void BottlesArePickedUpPowerUpsRunTheirTimeAndObstaclesEndTheRun()
+    public void TakenBottlesAndPowerUpItemsDisappearAndObstaclesEndTheRun()
     {
         using var game = new GameSession();
         game.StartRun();
