@@ -150,7 +150,7 @@ public class MenuScreen : MonoBehaviour
 		GUI.skin = skin;
 
 		var stylePairLeft = new GUIStyle() { font = fontLeft, alignment = TextAnchor.MiddleRight, normal = { textColor = new Color(1, 1, 1) } };
-		var stylePairRight = new GUIStyle() { font = fontLeft, alignment = TextAnchor.MiddleLeft, normal = { textColor = new Color(0, 1, 1) } };
+		var stylePairRight = new GUIStyle() { font = fontRight, alignment = TextAnchor.MiddleLeft, normal = { textColor = new Color(0, 1, 1) } };
 
 		float y = 0;
 		foreach (var list in lists)

@@ -253,7 +253,7 @@ public class UIController : MonoBehaviour {
 
         if (AudioController.ButtonSound(Tools.ScaleRect(deathScreenTwitterRect), deathScreenTwitterButton)) {
             if (TwitterPlugin.isAvailable) {
-              TwitterPlugin.ComposeTweet("I just made " + StatsController.Instance.Score + "in gangnam fly!Download Today");
+              TwitterPlugin.ComposeTweet("I just made " + StatsController.Instance.Score + " in gangnam fly!Download Today");
             }
         }
         
@@ -458,6 +458,7 @@ public class UIController : MonoBehaviour {
         tex.ReadPixels(new Rect(0, 0, width, height), 0, 0);
         tex.Apply();
         byte[] screenshot = tex.EncodeToPNG();
+        Destroy(tex);
 
 
         var wwwForm = new WWWForm();
@@ -470,7 +471,7 @@ public class UIController : MonoBehaviour {
     void Callback(FBResult result)
     {
         var dict = JSON.Parse(result.Text);
-        Debug.Log("Reassembled: " + dict.ToString());
+        Debug.Log("Reassembled: " + dict);
         OnFacebookMessageSent();
     }
 	void TwitterReponse(string str) {
