@@ -78,10 +78,10 @@ public class BottlesMenuController : MonoBehaviour
     private const int ReviewInAppStoreBottlesQuantity = 500;
 
     /// <summary>
-    /// Despite its name, this constant is appended after the id: LikeOnFacebook becomes
-    /// LikeOnFacebookIsBought, the same key InitButtons reads back.
+    /// This constant is appended after the id: LikeOnFacebook becomes LikeOnFacebookIsBought, the
+    /// same key InitButtons reads back.
     /// </summary>
-    private const string IsBoughtPlayerPrefsPrefix = "IsBought";
+    private const string IsBoughtPlayerPrefsPostfix = "IsBought";
 
     #endregion
 
@@ -239,7 +239,7 @@ public class BottlesMenuController : MonoBehaviour
                                              Id = ShareOnFacebookButtonId,
                                              Name = "Share Gangnam Run",
                                              BottlesCount = ShareOnFacebookBottlesQuantity,                                             
-                                             IsBought = System.Convert.ToBoolean(PlayerPrefs.GetInt("ShareOnFacebookIsBought")),
+                                             IsBought = System.Convert.ToBoolean(PlayerPrefs.GetInt(ShareOnFacebookButtonId + IsBoughtPlayerPrefsPostfix)),
                                              Icon = Resources.Load("facebook-share") as Texture2D,
                                              ButtonType = BottlesButtonType.SocialPromotion
                                          },
@@ -248,7 +248,7 @@ public class BottlesMenuController : MonoBehaviour
                                              Id = ShareOnTwitterButtonId,
                                              Name = "Tweet Gangnam Run",
                                              BottlesCount = ShareOnTwitterBottlesQuantity,                                             
-                                             IsBought = System.Convert.ToBoolean(PlayerPrefs.GetInt("ShareOnTwitterIsBought")),
+                                             IsBought = System.Convert.ToBoolean(PlayerPrefs.GetInt(ShareOnTwitterButtonId + IsBoughtPlayerPrefsPostfix)),
                                              Icon = Resources.Load("twitter-share") as Texture2D,
                                              ButtonType = BottlesButtonType.SocialPromotion
                                          },
@@ -256,7 +256,7 @@ public class BottlesMenuController : MonoBehaviour
                                          {
                                              Id = LikeOnFacebookButtonId,
                                              Name = "Like On Facebook",                                             
-                                             IsBought = System.Convert.ToBoolean(PlayerPrefs.GetInt("LikeOnFacebookIsBought")),
+                                             IsBought = System.Convert.ToBoolean(PlayerPrefs.GetInt(LikeOnFacebookButtonId + IsBoughtPlayerPrefsPostfix)),
                                              BottlesCount = LikeOnFacebookBottlesQuantity,
                                              Icon = Resources.Load("facebook-like") as Texture2D,
                                              ButtonType = BottlesButtonType.SocialPromotion
@@ -265,7 +265,7 @@ public class BottlesMenuController : MonoBehaviour
                                          {
                                              Id = FollowOnTwitterButtonId,
                                              Name = "Follow On Twitter",
-                                             IsBought = System.Convert.ToBoolean(PlayerPrefs.GetInt("FollowOnTwitterIsBought")),
+                                             IsBought = System.Convert.ToBoolean(PlayerPrefs.GetInt(FollowOnTwitterButtonId + IsBoughtPlayerPrefsPostfix)),
                                              BottlesCount = FollowOnTwitterBottlesQuantity,
                                              Icon = Resources.Load("twitter-follow") as Texture2D,
                                              ButtonType = BottlesButtonType.SocialPromotion
@@ -274,7 +274,7 @@ public class BottlesMenuController : MonoBehaviour
                                          {
                                              Id = SubscribeOnYoutubeButtonId,
                                              Name = "Subscribe On YouTube",                                             
-                                             IsBought = System.Convert.ToBoolean(PlayerPrefs.GetInt("SubscribeOnYoutubeIsBought")),
+                                             IsBought = System.Convert.ToBoolean(PlayerPrefs.GetInt(SubscribeOnYoutubeButtonId + IsBoughtPlayerPrefsPostfix)),
                                              BottlesCount = SubscribeOnYoutubeBottlesQuantity,
                                              Icon = Resources.Load("youtube-subscribe") as Texture2D,
                                              ButtonType = BottlesButtonType.SocialPromotion
@@ -293,7 +293,7 @@ public class BottlesMenuController : MonoBehaviour
         {
             GUI.skin = MenuSkin;
 
-            var info = IsChecked ? (BottlesButtonInfo) Info : (BottlesButtonInfo) Info;
+            var info = (BottlesButtonInfo) Info;
 
             #region buy button
 
@@ -387,7 +387,7 @@ public class BottlesMenuController : MonoBehaviour
 	private void Start ()
 	{
         // Subscribe on Menu events
-        this.GetComponent<MenuScreen>().OnNonScrollViewGUI += new MenuScreen.MenuScreenEventHandler(DisplayContent);
+        this.GetComponent<MenuScreen>().OnNonScrollViewGUI += DisplayContent;
 
         // Init bottles buttons with bottles transitions data
         BottlesButton.InitButtons();
@@ -406,7 +406,7 @@ public class BottlesMenuController : MonoBehaviour
             button.ButtonNameFont = buttonNameFont;
 
             // Catch the clicking event
-            button.BottlesButtonClicked += new BottlesButton.BottlesButtonEventsHandler(OnBottlesButtonClicked);
+            button.BottlesButtonClicked += OnBottlesButtonClicked;
         }
 	}
 
@@ -576,7 +576,7 @@ public class BottlesMenuController : MonoBehaviour
                 button.IsBought = true;
                 // Stores 1 under the id plus IsBought, the key that InitButtons converts back to
                 // true.
-                PlayerPrefs.SetInt(button.Id + IsBoughtPlayerPrefsPrefix, 1);
+                PlayerPrefs.SetInt(button.Id + IsBoughtPlayerPrefsPostfix, 1);
             }
         }
     }
