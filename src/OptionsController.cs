@@ -1,5 +1,4 @@
 using UnityEngine;
-using System.Collections.Generic;
 
 public class OptionsController : MonoBehaviour {
 	
@@ -42,12 +41,6 @@ public class OptionsController : MonoBehaviour {
 			AudioController.MusicVolume = musicVolume;
 			AudioController.SaveVolumes();
 			SelectModeSceneController.Instance.SetUiType(SelectModeSceneController.UIType.MainMenu);
-			Dictionary<string,string> d = new Dictionary<string, string>();
-			d.Add("Tutorial",(tutorial?"On":"Off"));
-			d.Add("Camera",firstPersonCamera?"1stPerson":"3rdPerson");
-			d.Add("SoundVolume",audioVolume.ToString());
-			d.Add("MusicVolume",musicVolume.ToString());
-
 		}
 		
 		DisplayContent();

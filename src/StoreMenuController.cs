@@ -210,19 +210,12 @@ public class StoreMenuController : MonoBehaviour
         {
             case StoreMenuButtonType.PowerUp:
                 OnUpgradePowerUpButtonClicked(button);
-                var powerUpParams = new Dictionary<string, string>();
-                powerUpParams.Add("Power up", button.Name);
-                powerUpParams.Add(LevelPlayerPrefsPrefix, button.Level.ToString());
                 break;
             case StoreMenuButtonType.Vehicle:
                 OnBuyVehicleButtonClicked(button);
-                var vehicleParams = new Dictionary<string, string>();
-                vehicleParams.Add("Vehicle", button.Name);
                 break;
             case StoreMenuButtonType.Location:
                 OnBuyLocationButtonClicked(button);
-                var locationParams = new Dictionary<string, string>();
-                locationParams.Add("Location", button.Name);
                 break;
         }
     }
