@@ -95,7 +95,7 @@ public class MainMenuController : MonoBehaviour {
 
         if (Application.platform == RuntimePlatform.Android)
         {
-            authenticationUser();
+            AuthenticateUser();
         }
     }
 
@@ -117,7 +117,7 @@ public class MainMenuController : MonoBehaviour {
         }
     }
 
-    private void authenticationUser()
+    private void AuthenticateUser()
     {
         if (Application.platform == RuntimePlatform.Android)
         {
@@ -130,7 +130,7 @@ public class MainMenuController : MonoBehaviour {
                         "\nUser ID: " + Social.localUser.id +
                         "\nIsUnderage: " + Social.localUser.underage;
                     Debug.Log(userInfo);
-                    Loadleaderboard();
+                    LoadLeaderboard();
                 }
                 else
                     Debug.Log("Authentication failed");
@@ -138,9 +138,9 @@ public class MainMenuController : MonoBehaviour {
         }
     }
 
-    static void Loadleaderboard()
+    static void LoadLeaderboard()
     {
-        Social.LoadScores(LeaderboardID, success => ProcessLoadedScores(success));
+        Social.LoadScores(LeaderboardID, scores => ProcessLoadedScores(scores));
     }
 
     static void ProcessLoadedScores(IScore[] scores)
@@ -150,7 +150,7 @@ public class MainMenuController : MonoBehaviour {
 
     void ShowLeaderboard()
     {
-        Social.CreateLeaderboard().id = "com.solnetec.hs";
+        Social.CreateLeaderboard().id = LeaderboardID;
         Social.ShowLeaderboardUI();
     }
 
