@@ -27,7 +27,7 @@ public class LocationMenuController : MonoBehaviour
     private bool moving;
     private MotionsCollection movingMotion;
     private const float LocationsListMovingTime = 0.2f;
-    private Vector2 stPos;
+    private Vector2 originalStartPosition;
 
     #endregion
     
@@ -37,9 +37,9 @@ public class LocationMenuController : MonoBehaviour
         currentLocation = 0;
         moving = false;
 
-        stPos = startPosition;
+        originalStartPosition = startPosition;
 
-        this.GetComponent<MenuScreen>().OnNonScrollViewGUI += new MenuScreen.MenuScreenEventHandler(DisplayLocations);
+        this.GetComponent<MenuScreen>().OnNonScrollViewGUI += DisplayLocations;
     }
     
     /// <summary>
@@ -145,9 +145,10 @@ public class LocationMenuController : MonoBehaviour
         if (moving)
             return;
 
-        // The target is measured from the original stPos, so it never drifts. With a step of 450,
-        // moving from card 0 to card 1 gives stPos.x - 450, and moving back gives stPos.x.
-        float destX = stPos.x + (locationsSize.x + locationsPadding.x + locationsPadding.width) * (currentLocation + (next ? 1 : -1)) * -1;
+        // The target is measured from originalStartPosition, so it never drifts. With a step of 450,
+        // moving from card 0 to card 1 gives originalStartPosition.x - 450, and moving back gives
+        // originalStartPosition.x.
+        float destX = originalStartPosition.x + (locationsSize.x + locationsPadding.x + locationsPadding.width) * (currentLocation + (next ? 1 : -1)) * -1;
 
         movingMotion = new MotionsCollection();
 

@@ -179,7 +179,7 @@ public class MenuScreen : MonoBehaviour
 	{
 		get
 		{
-			return Enumerable.Aggregate(deltas, Vector2.zero, (current, delta) => current + delta) / deltas.Count;
+			return deltas.Aggregate(Vector2.zero, (current, delta) => current + delta) / deltas.Count;
 		}
 	}
 
