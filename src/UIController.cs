@@ -34,7 +34,6 @@ public class UIController : MonoBehaviour {
             set {
                 progress = value;
                 background.transform.localScale = new Vector3(width, background.transform.localScale.y, background.transform.localScale.z);
-                foreground.transform.localPosition = new Vector3(position.x, position.y, position.z + 1);
                 foreground.transform.localPosition = new Vector3(position.x + (width * progress / 2.0f - width / 2.0f), position.y, position.z + 1);
                 foreground.transform.localScale = new Vector3(width * progress, foreground.transform.localScale.y, foreground.transform.localScale.z);
             }
@@ -229,19 +228,19 @@ public class UIController : MonoBehaviour {
             
         y = 0;
         GUI.Label(Tools.ScaledRect(deathScreenLeftTextRect.x, deathScreenLeftTextRect.y + y, deathScreenLeftTextRect.width, deathScreenLeftTextRect.height, true), 
-                  string.Format("{0}", "Distance:"), leftStyle);
+                  "Distance:", leftStyle);
         GUI.Label(Tools.ScaledRect(deathScreenRightTextRect.x, deathScreenRightTextRect.y + y, deathScreenRightTextRect.width, deathScreenRightTextRect.height, true),
                   string.Format("{0} m", StatsController.Instance.Distance), rightStyle);
         
         y += deathScreenTextPadding;
         GUI.Label(Tools.ScaledRect(deathScreenLeftTextRect.x, deathScreenLeftTextRect.y + y, deathScreenLeftTextRect.width, deathScreenLeftTextRect.height, true), 
-                  string.Format("{0}", "Gems:"), leftStyle);
+                  "Gems:", leftStyle);
         GUI.Label(Tools.ScaledRect(deathScreenRightTextRect.x, deathScreenRightTextRect.y + y, deathScreenRightTextRect.width, deathScreenRightTextRect.height, true), 
                   string.Format("{0}", StatsController.Instance.BottlesCount),  rightStyle);
         
         y += deathScreenTextPadding;
         GUI.Label(Tools.ScaledRect(deathScreenLeftTextRect.x, deathScreenLeftTextRect.y + y, deathScreenLeftTextRect.width, deathScreenLeftTextRect.height, true), 
-                  string.Format("{0}", "Multiplier:"), leftStyle);
+                  "Multiplier:", leftStyle);
         GUI.Label(Tools.ScaledRect(deathScreenRightTextRect.x, deathScreenRightTextRect.y + y, deathScreenRightTextRect.width, deathScreenRightTextRect.height, true),
                   string.Format("{0} x", StatsController.Instance.Multiplier), rightStyle);
         
@@ -316,25 +315,25 @@ public class UIController : MonoBehaviour {
         
         y = 0;
         GUI.Label(Tools.ScaledRect(pauseMenuLeftTextRect.x, pauseMenuLeftTextRect.y + y, pauseMenuLeftTextRect.width, pauseMenuLeftTextRect.height, true), 
-                  string.Format("{0}", "Score:"), leftStyle);
+                  "Score:", leftStyle);
         GUI.Label(Tools.ScaledRect(pauseMenuRightTextRect.x, pauseMenuRightTextRect.y + y, pauseMenuRightTextRect.width, pauseMenuRightTextRect.height, true),
                   string.Format("{0:N0}", StatsController.Instance.Score),  rightStyle);
         
         y += pauseMenuTextPadding;
         GUI.Label(Tools.ScaledRect(pauseMenuLeftTextRect.x, pauseMenuLeftTextRect.y + y, pauseMenuLeftTextRect.width, pauseMenuLeftTextRect.height, true), 
-                  string.Format("{0}", "Distance:"), leftStyle);
+                  "Distance:", leftStyle);
         GUI.Label(Tools.ScaledRect(pauseMenuRightTextRect.x, pauseMenuRightTextRect.y + y, pauseMenuRightTextRect.width, pauseMenuRightTextRect.height, true),
                   string.Format("{0} m", StatsController.Instance.Distance), rightStyle);
         
         y += pauseMenuTextPadding;
         GUI.Label(Tools.ScaledRect(pauseMenuLeftTextRect.x, pauseMenuLeftTextRect.y + y, pauseMenuLeftTextRect.width, pauseMenuLeftTextRect.height, true), 
-                  string.Format("{0}", "Gems:"), leftStyle);
+                  "Gems:", leftStyle);
         GUI.Label(Tools.ScaledRect(pauseMenuRightTextRect.x, pauseMenuRightTextRect.y + y, pauseMenuRightTextRect.width, pauseMenuRightTextRect.height, true), 
                   string.Format("{0}", StatsController.Instance.BottlesCount), rightStyle);
         
         y += pauseMenuTextPadding;
         GUI.Label(Tools.ScaledRect(pauseMenuLeftTextRect.x, pauseMenuLeftTextRect.y + y, pauseMenuLeftTextRect.width, pauseMenuLeftTextRect.height, true), 
-                  string.Format("{0}", "Multiplier:"), leftStyle);
+                  "Multiplier:", leftStyle);
         GUI.Label(Tools.ScaledRect(pauseMenuRightTextRect.x, pauseMenuRightTextRect.y + y, pauseMenuRightTextRect.width, pauseMenuRightTextRect.height, true),
                   string.Format("{0} x", StatsController.Instance.Multiplier), rightStyle);
     }
