@@ -1,4 +1,4 @@
-// Jobs 15-16: the obstacles as InitObstacle places them from the run's list, and the scene's small components.
+// The obstacles as InitObstacle places them from the run's list, and the scene's small components.
 using System.Linq;
 using UnityEngine;
 using Xunit;

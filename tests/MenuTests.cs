@@ -1,4 +1,4 @@
-// Jobs 1-8: the menus of level 0, driven as a player would through the example host.
+// The menus of level 0, driven as a player would through the example host.
 using System.Linq;
 using System.Threading;
 using UnityEngine;

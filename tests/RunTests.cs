@@ -1,4 +1,4 @@
-// Jobs 9-16: the run of level 1 and its screens, driven as a player would through the example host.
+// The run of level 1 and its screens, driven as a player would through the example host.
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
