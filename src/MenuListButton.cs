@@ -41,12 +41,10 @@ public abstract class MenuListButton
 
     public void SetChecked(MenuListButton button)
     {
-        bool oldIsChecked = button.IsChecked;
-        
         if (button.IsBought)
             button.IsChecked = false;
         else
-            button.IsChecked = !oldIsChecked;
+            button.IsChecked = !button.IsChecked;
     }
 
     public void SetSelected(MenuListButton button)

@@ -119,8 +119,7 @@ public class Obstacle : MonoBehaviour
 
     public static bool IsPowerUp(GameObject gObj)
     {
-        ObstacleType type = gObj.GetComponent<Obstacle>().Type;
-        return IsPowerUpType(type);
+        return IsPowerUpType(gObj.GetComponent<Obstacle>().Type);
     }
 
     private static bool IsObstacleType(GameObject gObj, ObstacleType type)
